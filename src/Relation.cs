@@ -12,7 +12,7 @@ public class Relation : Version
 {
 	protected override void OnMessage(MessageEventArgs e)
 	{
-		String path = "mods\\" + Version.version + "\\" + e.Data;
+		String path = "mods/" + Version.version + "/" + e.Data;
 		if (IsInsideVersionFolder(path) && Directory.Exists(path))
 		{
 			String result = "";
@@ -31,7 +31,7 @@ public class Relation : Version
 		{
 			// Both sides drop trailing separators so the version folder itself matches, as well as
 			// anything below it.
-			String root = Path.GetFullPath("mods\\" + Version.version).TrimEnd(Path.DirectorySeparatorChar);
+			String root = Path.GetFullPath("mods/" + Version.version).TrimEnd(Path.DirectorySeparatorChar);
 			String full = Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar);
 			return full.Equals(root, StringComparison.OrdinalIgnoreCase)
 				|| full.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
