@@ -20,10 +20,11 @@ public class ServerTests : IClassFixture<ServerTests.Server>
 		public readonly String url;
 		public readonly byte[] big = Enumerable.Range(0, 2500000).Select(i => (byte)(i % 251)).ToArray();
 		readonly Process process;
+		readonly String root;
 
 		public Server()
 		{
-			String root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 			Directory.CreateDirectory(root + "/srv/mods/1.12.2/jei");
 			File.WriteAllText(root + "/x", "outside mods");
 			File.WriteAllText(root + "/srv/mods/1.12.2/a.jar", "a");
@@ -58,6 +59,7 @@ public class ServerTests : IClassFixture<ServerTests.Server>
 		{
 			process.StandardInput.WriteLine();
 			process.WaitForExit(10000);
+			Directory.Delete(root, true);
 		}
 	}
 
