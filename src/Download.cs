@@ -30,6 +30,7 @@ public class Download : WebSocketBehavior
 					catch
 					{
 						Console.WriteLine(path + " disconnect!!");
+						return;
 					}
 				}
 			}
