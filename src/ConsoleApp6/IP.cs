@@ -13,17 +13,16 @@ namespace ConsoleApp6
 			string ips = "";
 			foreach (NetworkInterface item in NetworkInterface.GetAllNetworkInterfaces())
 			{
-				IPInterfaceProperties ip = item.GetIPProperties();
-				foreach (UnicastIPAddressInformation d in ip.UnicastAddresses)
+				foreach (UnicastIPAddressInformation unicast in item.GetIPProperties().UnicastAddresses)
 				{
-					if (d.Address.AddressFamily == AddressFamily.InterNetwork)
+					if (unicast.Address.AddressFamily == AddressFamily.InterNetwork)
 					{
-						string x = d.Address.ToString() + ";";
+						string address = unicast.Address.ToString() + ";";
 						// Skips addresses beginning with "169", such as link-local 169.254.x.x;
 						// each address kept ends with ";".
-						if (x.IndexOf("169") != 0)
+						if (address.IndexOf("169") != 0)
 						{
-							ips += x;
+							ips += address;
 						}
 					}
 				}
@@ -36,8 +35,7 @@ namespace ConsoleApp6
 		/// </summary>
 		static public string GetPublicIP()
 		{
-			String direction = "http://api.ipify.org/";
-			WebRequest request = WebRequest.Create(direction);
+			WebRequest request = WebRequest.Create("http://api.ipify.org/");
 			using (WebResponse response = request.GetResponse())
 			using (StreamReader stream = new StreamReader(response.GetResponseStream()))
 			{
