@@ -16,8 +16,7 @@ public class Relation : Version
 		if (IsInsideVersionFolder(path) && Directory.Exists(path))
 		{
 			String result = "";
-			String[] files = Directory.GetFiles(path);
-			foreach (String value in files)
+			foreach (String value in Directory.GetFiles(path))
 			{
 				result += value + "\n";
 			}
